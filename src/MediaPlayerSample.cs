@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class MediaPlayerSample : MonoBehaviour {
+
+	void Start () {
+		// Needs a MediaPlayerCtrl on this object; its video texture replaces the material's.
+		renderer.material.mainTexture = (Texture)GetComponent<MediaPlayerCtrl> ().GetVideoTexture ();
+	
+	}
+	
+	void Update () {
+
+	}
+
+
+
+}
