@@ -42,7 +42,7 @@ public class ContentManager : MonoBehaviour {
     // ------------------------------------------------------------------------
 
     string AmazonS3BaseUrl() {
-        return "https://" + AWS_BUCKET.Substring(1) + ".s3.amazonaws.com";
+        return Environment.GetEnvironmentVariable("S3_BASE_URL") ?? "https://" + AWS_BUCKET.Substring(1) + ".s3.amazonaws.com";
     }
     
     /// <summary>

@@ -77,7 +77,8 @@ public class MainPanel : MonoBehaviour {
 	}
 	
 	public void OnTrailerBtn()
-	{		
+	{
+		VRMainMenu.Instance.Load("Trailer", ScreenOrientation.LandscapeLeft);
 	}
 	
 	public void OnSupportBtn()

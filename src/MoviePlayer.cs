@@ -55,7 +55,7 @@ public class MoviePlayer : MonoBehaviour
 		Application.targetFrameRate = 60;
 		
 		movieCtrl = GetComponent<MediaPlayerCtrl>();
-		movieCtrl.m_strFileName = moviePath;
+		movieCtrl.m_strFileName = fromStreamingAssets ? moviePath : MovieManager.CurrentMovie().moviePath;
 		movieCtrl.enabled = true;
 		
 		MovieTextureHelper.EnsureLoaded();
@@ -138,6 +138,12 @@ public class MoviePlayer : MonoBehaviour
 		
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		
+		// The intro and the theater load their own next scene.
+		if (skipContinueLoad)
+		{
+			yield break;
+		}
+
         // Exit back into call to action screen
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         Debug.Log( "LoadLevelAsync VRCallToAction" );
