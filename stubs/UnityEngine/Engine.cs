@@ -427,10 +427,13 @@ namespace UnityEngine
 			string key = type.FullName + ":" + name + ":" + (arg != null);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
-			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			for (int count = arg != null ? 1 : 0; found == null && count >= 0; count--)
 			{
-				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(m => m.Name == name && m.GetParameters().Length == (arg != null ? 1 : 0)).FirstOrDefault();
+				for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.Where(m => m.Name == name && m.GetParameters().Length == count).FirstOrDefault();
+				}
 			}
 			methods[key] = found;
 			return found;
@@ -442,7 +445,7 @@ namespace UnityEngine
 			if (m == null) return;
 			try
 			{
-				m.Invoke(target, arg != null ? new[] { arg } : null);
+				m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
 			}
 			catch (TargetInvocationException e)
 			{

@@ -38,6 +38,10 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Engine.Live.SelectMany(g => g.components).OfType<T>().Where(c => ((Component)(object)c).gameObject.activeInHierarchy).ToArray();
+		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type)
 		{

@@ -27,6 +27,7 @@ namespace UnityEngine
 			{
 				Texture2D tex = new Texture2D(2, 2);
 				tex.LoadImage(data);
+				tex.name = Path.GetFileName(url.Split('?')[0]);
 				return tex;
 			}
 		}
