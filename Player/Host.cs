@@ -173,7 +173,7 @@ public static class Host
 			{
 				Console.WriteLine("  button " + go.name + (button.enabled && button.interactable ? "" : " (disabled)"));
 			}
-			else if (go.GetComponent<Text>() != null && go.GetComponent<Text>().text != "")
+			else if (go.GetComponent<Text>() != null && !string.IsNullOrEmpty(go.GetComponent<Text>().text))
 			{
 				Console.WriteLine("  text " + go.name + ": " + go.GetComponent<Text>().text);
 			}

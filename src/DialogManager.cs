@@ -66,9 +66,9 @@ public class DialogManager : MonoBehaviour
 	{
 		resultCallback = result;
 		messageLbl.text = message;
-		okButton.GetComponentInChildren<Text>().text = okLabel;
-		cancelButton.GetComponentInChildren<Text>().text = cancelLabel;
-		submitButton.GetComponentInChildren<Text>().text = submitLabel;
+		okButton.GetComponentsInChildren<Text>(true)[0].text = okLabel;
+		cancelButton.GetComponentsInChildren<Text>(true)[0].text = cancelLabel;
+		submitButton.GetComponentsInChildren<Text>(true)[0].text = submitLabel;
 
 		okButton.gameObject.SetActive(select);
 		cancelButton.gameObject.SetActive(select);

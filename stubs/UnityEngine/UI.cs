@@ -11,7 +11,21 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		/// <summary>Like Unity, a listener that throws is logged and the others still run.</summary>
+		public void Invoke()
+		{
+			foreach (UnityAction a in listeners.ToArray())
+			{
+				try
+				{
+					a();
+				}
+				catch (System.Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
+		}
 	}
 }
 

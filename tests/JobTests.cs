@@ -1,0 +1,332 @@
+// One short test a job (DESIGN.md's list), through Player's scenes and the game's own classes.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class JobTests : GameTest
+{
+	static void Select(string title)
+	{
+		for (int i = 0; i < MovieManager.MovieCount(); i++)
+		{
+			if (MovieManager.MovieAtIndex(i).title == title) MovieManager.MoveToMovieAtIndex(i);
+		}
+	}
+
+	static string Card(int index)
+	{
+		return Path.GetFileName(MovieManager.MovieAtIndex(index).menuCardPath);
+	}
+
+	string Downloaded(string name, int seconds)
+	{
+		string path = ContentManager.GetFullAssetPath("/movies/" + name + "-ios.mp4");
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllBytes(path, Mp4(seconds));
+		return path;
+	}
+
+	[Fact]
+	public void IntroPlaysThenMainMenuOpens()
+	{
+		File.WriteAllBytes(Path.Combine(dir, "intro.mp4"), Mp4(1));
+		Engine.LoadScene("Startup");
+		Host.Wait(1);
+		Assert.Contains("playing " + Path.Combine(dir, "intro.mp4"), Log);
+		Until(() => Scene == "MainMenu");
+	}
+
+	[Fact]
+	public void ContinueLoadsTheCatalogAndItsCards()
+	{
+		OpenCatalog();
+		Assert.Equal(3, MovieManager.MovieCount());
+		MovieInfo first = MovieManager.MovieAtIndex(0);
+		Assert.True(File.Exists(first.menuCardPath) && File.Exists(first.heroCardPath));
+		Assert.Equal(Card(0), Find<Image>("MovieCard1").sprite.name);
+	}
+
+	[Fact]
+	public void AnUnreachableServerShowsTheConnectDialog()
+	{
+		string server = Environment.GetEnvironmentVariable("PARSE_SERVER_URL");
+		Environment.SetEnvironmentVariable("PARSE_SERVER_URL", "http://127.0.0.1:9/parse");
+		try
+		{
+			Engine.LoadScene("MainMenu");
+			Do("tap Continue");
+			Until(() => GameObject.Find("DialogPanel") != null);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PARSE_SERVER_URL", server);
+		}
+		Assert.StartsWith("Unable to connect to server", Text("Message"));
+		Assert.Equal("MainMenu", Scene);
+	}
+
+	[Fact]
+	public void ButtonsAndSwipesTurnTheCarouselAndWrap()
+	{
+		OpenCatalog();
+		Do("tap Left");
+		Host.Wait(0.5f);
+		Assert.Equal(2, MovieManager.CurrentMovie().movieIndex);
+		Assert.Equal(Card(2), Find<Image>("MovieCard1").sprite.name);
+		Do("swipe left");
+		Host.Wait(0.5f);
+		Assert.Equal(0, MovieManager.CurrentMovie().movieIndex);
+		Do("tap Right");
+		Host.Wait(0.5f);
+		Do("swipe right");
+		Host.Wait(0.5f);
+		Assert.Equal(0, MovieManager.CurrentMovie().movieIndex);
+		Assert.Equal(Card(0), Find<Image>("MovieCard1").sprite.name);
+	}
+
+	[Fact]
+	public void TheTrayOpensTheChosenMovie()
+	{
+		OpenCatalog();
+		Host.Wait(0.5f);
+		Do("tap Tray");
+		Assert.True(Find<Animator>("ContentTray").GetBool("open"));
+		Do("tap " + Card(1));
+		Until(() => Scene == "MovieDownloadScreen");
+		Assert.Equal(1, MovieManager.CurrentMovie().movieIndex);
+	}
+
+	[Fact]
+	public void AMovieOnDiskOpensTheAvailableScreenElseTheDownloadScreen()
+	{
+		OpenCatalog();
+		Select("alpha");
+		Do("tap MovieCard1");
+		Until(() => Scene == "MovieDownloadScreen");
+		string path = Downloaded("alpha", 1);
+		Do("tap Back");
+		Until(() => Scene == "MainMovieMenuScreen");
+		Do("tap MovieCard1");
+		Until(() => Scene == "MovieAvailableScreen");
+		Assert.Equal(path, MovieManager.CurrentMovie().moviePath);
+	}
+
+	[Fact]
+	public void DownloadAsksWithTheSizeThenFetchesTheSignedFile()
+	{
+		Put("/movies/alpha-ios.mp4", Mp4(1));
+		OpenCatalog();
+		Select("alpha");
+		Engine.LoadScene("MovieDownloadScreen");
+		Do("tap Download");
+		Assert.Equal("Do you want to download this 120 MB file?", Text("Message"));
+		Do("tap Ok");
+		Until(() => Find<Transform>("LoaderBar").localScale.x == 1f);
+		Until(() => Scene == "MovieAvailableScreen");
+		Assert.Equal(Mp4(1), File.ReadAllBytes(ContentManager.GetFullAssetPath("/movies/alpha-ios.mp4")));
+	}
+
+	[Fact]
+	public void DownloadRefusesOfflineAndReportsAMissingFile()
+	{
+		OpenCatalog();
+		Select("beta");
+		Engine.LoadScene("MovieDownloadScreen");
+		Do("offline", "tap Download");
+		Assert.StartsWith("Unable to connect to server", Text("Message"));
+		Do("tap Ok", "online", "tap Download", "tap Ok");
+		Until(() => GameObject.Find("DialogPanel") != null);
+		Assert.StartsWith("Download failed", Text("Message"));
+		Assert.True(Find<Button>("Download").interactable);
+		Assert.Equal("MovieDownloadScreen", Scene);
+	}
+
+	[Fact]
+	public void AComingSoonMovieHasNoDownloadButton()
+	{
+		OpenCatalog();
+		Select("gamma");
+		Engine.LoadScene("MovieDownloadScreen");
+		Host.Frame();
+		Assert.Null(GameObject.Find("Download"));
+		Assert.NotNull(GameObject.Find("ComingSoon"));
+	}
+
+	[Fact]
+	public void DetailsShowTheMovieAndItsYouTubeLink()
+	{
+		OpenCatalog();
+		Select("alpha");
+		Engine.LoadScene("MovieAvailableScreen");
+		Host.Frame();
+		Assert.Equal("alpha-hero.png", Find<Image>("HeroCard").sprite.name);
+		Assert.Equal("alpha tagline", Text("Tagline"));
+		Assert.Equal("alpha description", Text("Description"));
+		Do("tap YouTube");
+		Assert.Contains("OpenURL: https://youtube.example/alpha", Log);
+
+		Select("beta");
+		Engine.LoadScene("MovieAvailableScreen");
+		Host.Frame();
+		Assert.Equal(0.7f, Find<Image>("YouTube").color.a);
+		Do("tap YouTube");
+		Assert.Contains("Button YouTube does not respond", Log);
+	}
+
+	[Fact]
+	public void DeleteAsksThenRemovesTheFile()
+	{
+		string path = Downloaded("alpha", 1);
+		OpenCatalog();
+		Select("alpha");
+		Engine.LoadScene("MovieAvailableScreen");
+		Do("tap Delete");
+		Assert.Equal("Do you want to delete this vr experience?", Text("Message"));
+		Do("tap Cancel");
+		Assert.True(File.Exists(path));
+		Do("tap Delete", "tap Ok");
+		Until(() => Scene == "MainMovieMenuScreen");
+		Assert.False(File.Exists(path));
+		Assert.Null(MovieManager.CurrentMovie().moviePath);
+	}
+
+	[Fact]
+	public void ViewingModeChoosesCardboardOrRegularPlayback()
+	{
+		Downloaded("alpha", 60);
+		OpenCatalog();
+		Select("alpha");
+		Engine.LoadScene("MovieCardboardScreen");
+		Do("tap Yes");
+		Until(() => Scene == "MovieCardboardContinue");
+		Do("tap Continue");
+		Until(() => Scene == "VRMoviePlayScreen");
+		Assert.True(VRCamMgr.VRModeEnabled && Cardboard.SDK.VRModeEnabled);
+
+		Engine.LoadScene("MovieCardboardScreen");
+		Do("tap No");
+		Until(() => Scene == "MovieRegularContinue");
+		Do("tap Continue");
+		Until(() => Scene == "VRMoviePlayScreen");
+		Assert.False(VRCamMgr.VRModeEnabled || Cardboard.SDK.VRModeEnabled);
+
+		Engine.LoadScene("MovieCardboardScreen");
+		Do("tap Back");
+		Until(() => Scene == "MainMovieMenuScreen");
+	}
+
+	[Fact]
+	public void TheChosenMoviePlaysUntilItsEndOrATiltOrAPause()
+	{
+		string path = Downloaded("alpha", 3);
+		OpenCatalog();
+		Select("alpha");
+		Engine.LoadScene("VRMoviePlayScreen");
+		Host.Wait(2);
+		Assert.Contains("MediaPlayerCtrl: playing " + path, Log);
+		Assert.Equal("VRMoviePlayScreen", Scene);
+		Host.Wait(2);
+		Assert.Equal("VRCallToAction", Scene);
+
+		foreach (string exit in new[] { "tilt", "pause" })
+		{
+			Engine.LoadScene("VRMoviePlayScreen");
+			Host.Wait(0.5f);
+			Do(exit);
+			Host.Wait(1);
+			Assert.Equal("VRCallToAction", Scene);
+		}
+	}
+
+	[Fact]
+	public void GazeClicksTheCallToActionButtons()
+	{
+		Downloaded("alpha", 60);
+		Downloaded("gamma", 60);
+		OpenCatalog();
+		Select("alpha");
+		Engine.LoadScene("VRCallToAction");
+		Host.Wait(1.5f);
+		Do("look Play Again");
+		Host.Wait(4);
+		Assert.Equal("VRMoviePlayScreen", Scene);
+		Assert.Equal("alpha", MovieManager.CurrentMovie().title);
+
+		Engine.LoadScene("VRCallToAction");
+		Host.Wait(1.5f);
+		Do("look Play Next");
+		Host.Wait(4);
+		Assert.Equal("VRMoviePlayScreen", Scene);
+		Assert.Equal("gamma", MovieManager.CurrentMovie().title);
+	}
+
+	[Fact]
+	public void TheMenuOpensSupportAndCreditsAndALongBackOpensThePlatformMenu()
+	{
+		Engine.LoadScene("VRMainMenu");
+		Host.Wait(1.5f);
+		Do("look Menu");
+		Host.Wait(4);
+		Assert.NotNull(GameObject.Find("MainPanel"));
+		Assert.Null(GameObject.Find("CTAPanel"));
+		Do("look Support");
+		Host.Wait(4);
+		Do("look Support Back");
+		Host.Wait(4);
+		Do("look Credits");
+		Host.Wait(4);
+		Assert.Equal(new Vector3(1, 1, 1), Find<Transform>("CreditsPanel").GetComponent<CreditsPanel>().dataContainer.transform.localScale);
+		Do("back 1");
+		Assert.Contains("OVRPluginEvent PlatformUI", Log);
+		Assert.Contains("Support", Log);
+	}
+
+	[Fact]
+	public void ResumingTheCarouselRefreshesTheCatalog()
+	{
+		OpenCatalog();
+		Catalog(Movie("alpha", "download"));
+		Do("pause", "resume");
+		Until(() => MovieManager.MovieCount() == 1);
+		Assert.Contains("Updated asset operation completed", Log);
+	}
+
+	[Fact]
+	public void ShareGoesThroughRemoveCardboardToTheShareIntent()
+	{
+		Engine.LoadScene("VRRemoveCardboard");
+		Host.Wait(1.5f);
+		Do("trigger");
+		Until(() => Scene == "CallToActionScreen");
+		Do("tap Facebook");
+		Assert.Contains("startActivity: action=android.intent.action.SEND type=text/plain text=I stepped into the world of Starfall VR.", Log);
+		Do("tap More VR");
+		Until(() => Scene == "MainMovieMenuScreen");
+	}
+
+	[Fact]
+	public void TheTheaterPlaysShattersAndReturnsToTheMenu()
+	{
+		File.WriteAllBytes(Path.Combine(dir, "theater.mp4"), Mp4(3));
+		Engine.LoadScene("Trailer");
+		GlassShatter shatter = GameObject.FindObjectOfType<GlassShatter>();
+		Until(() => shatter.MovieStarted);
+		Assert.Contains("playing " + Path.Combine(dir, "theater.mp4"), Log);
+		Until(() => shatter.MovieEnded);
+		Until(() => Scene == "VRMainMenu");
+	}
+
+	[Fact]
+	public void GazingAtBackLeavesTheTheaterEarly()
+	{
+		File.WriteAllBytes(Path.Combine(dir, "theater.mp4"), Mp4(60));
+		Engine.LoadScene("Trailer");
+		GlassShatter shatter = GameObject.FindObjectOfType<GlassShatter>();
+		Until(() => shatter.MovieStarted);
+		Do("look Back");
+		Until(() => Scene == "VRMainMenu");
+		Assert.False(shatter.MovieEnded);
+	}
+}
