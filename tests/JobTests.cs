@@ -35,7 +35,7 @@ public class JobTests : GameTest
 		Engine.LoadScene("Startup");
 		Host.Wait(1);
 		Assert.Contains("playing " + Path.Combine(dir, "intro.mp4"), Log);
-		Until(() => Scene == "MainMenu");
+		Reach("MainMenu");
 	}
 
 	[Fact]
@@ -94,7 +94,7 @@ public class JobTests : GameTest
 		Do("tap Tray");
 		Assert.True(Find<Animator>("ContentTray").GetBool("open"));
 		Do("tap " + Card(1));
-		Until(() => Scene == "MovieDownloadScreen");
+		Reach("MovieDownloadScreen");
 		Assert.Equal(1, MovieManager.CurrentMovie().movieIndex);
 	}
 
@@ -104,12 +104,12 @@ public class JobTests : GameTest
 		OpenCatalog();
 		Select("alpha");
 		Do("tap MovieCard1");
-		Until(() => Scene == "MovieDownloadScreen");
+		Reach("MovieDownloadScreen");
 		string path = Downloaded("alpha", 1);
 		Do("tap Back");
-		Until(() => Scene == "MainMovieMenuScreen");
+		Reach("MainMovieMenuScreen");
 		Do("tap MovieCard1");
-		Until(() => Scene == "MovieAvailableScreen");
+		Reach("MovieAvailableScreen");
 		Assert.Equal(path, MovieManager.CurrentMovie().moviePath);
 	}
 
@@ -124,7 +124,7 @@ public class JobTests : GameTest
 		Assert.Equal("Do you want to download this 120 MB file?", Text("Message"));
 		Do("tap Ok");
 		Until(() => Find<Transform>("LoaderBar").localScale.x == 1f);
-		Until(() => Scene == "MovieAvailableScreen");
+		Reach("MovieAvailableScreen");
 		Assert.Equal(Mp4(1), File.ReadAllBytes(ContentManager.GetFullAssetPath("/movies/alpha-ios.mp4")));
 	}
 
@@ -187,7 +187,7 @@ public class JobTests : GameTest
 		Do("tap Cancel");
 		Assert.True(File.Exists(path));
 		Do("tap Delete", "tap Ok");
-		Until(() => Scene == "MainMovieMenuScreen");
+		Reach("MainMovieMenuScreen");
 		Assert.False(File.Exists(path));
 		Assert.Null(MovieManager.CurrentMovie().moviePath);
 	}
@@ -200,21 +200,21 @@ public class JobTests : GameTest
 		Select("alpha");
 		Engine.LoadScene("MovieCardboardScreen");
 		Do("tap Yes");
-		Until(() => Scene == "MovieCardboardContinue");
+		Reach("MovieCardboardContinue");
 		Do("tap Continue");
-		Until(() => Scene == "VRMoviePlayScreen");
+		Reach("VRMoviePlayScreen");
 		Assert.True(VRCamMgr.VRModeEnabled && Cardboard.SDK.VRModeEnabled);
 
 		Engine.LoadScene("MovieCardboardScreen");
 		Do("tap No");
-		Until(() => Scene == "MovieRegularContinue");
+		Reach("MovieRegularContinue");
 		Do("tap Continue");
-		Until(() => Scene == "VRMoviePlayScreen");
+		Reach("VRMoviePlayScreen");
 		Assert.False(VRCamMgr.VRModeEnabled || Cardboard.SDK.VRModeEnabled);
 
 		Engine.LoadScene("MovieCardboardScreen");
 		Do("tap Back");
-		Until(() => Scene == "MainMovieMenuScreen");
+		Reach("MainMovieMenuScreen");
 	}
 
 	[Fact]
@@ -266,6 +266,7 @@ public class JobTests : GameTest
 	public void TheMenuOpensSupportAndCreditsAndALongBackOpensThePlatformMenu()
 	{
 		Engine.LoadScene("VRMainMenu");
+		VRMainMenu menu = GameObject.FindObjectOfType<VRMainMenu>();
 		Host.Wait(1.5f);
 		Do("look Menu");
 		Host.Wait(4);
@@ -273,14 +274,15 @@ public class JobTests : GameTest
 		Assert.Null(GameObject.Find("CTAPanel"));
 		Do("look Support");
 		Host.Wait(4);
+		Assert.Equal(Vector3.one, menu.supportPanel.dataContainer.transform.localScale);
+		Assert.True(menu.mainPanel.menuAudio.support.isPlaying);
 		Do("look Support Back");
 		Host.Wait(4);
 		Do("look Credits");
 		Host.Wait(4);
-		Assert.Equal(new Vector3(1, 1, 1), Find<Transform>("CreditsPanel").GetComponent<CreditsPanel>().dataContainer.transform.localScale);
+		Assert.Equal(Vector3.one, menu.creditsPanel.dataContainer.transform.localScale);
 		Do("back 1");
 		Assert.Contains("OVRPluginEvent PlatformUI", Log);
-		Assert.Contains("Support", Log);
 	}
 
 	[Fact]
@@ -299,11 +301,11 @@ public class JobTests : GameTest
 		Engine.LoadScene("VRRemoveCardboard");
 		Host.Wait(1.5f);
 		Do("trigger");
-		Until(() => Scene == "CallToActionScreen");
+		Reach("CallToActionScreen");
 		Do("tap Facebook");
 		Assert.Contains("startActivity: action=android.intent.action.SEND type=text/plain text=I stepped into the world of Starfall VR.", Log);
 		Do("tap More VR");
-		Until(() => Scene == "MainMovieMenuScreen");
+		Reach("MainMovieMenuScreen");
 	}
 
 	[Fact]
@@ -315,7 +317,7 @@ public class JobTests : GameTest
 		Until(() => shatter.MovieStarted);
 		Assert.Contains("playing " + Path.Combine(dir, "theater.mp4"), Log);
 		Until(() => shatter.MovieEnded);
-		Until(() => Scene == "VRMainMenu");
+		Reach("VRMainMenu");
 	}
 
 	[Fact]
@@ -326,7 +328,7 @@ public class JobTests : GameTest
 		GlassShatter shatter = GameObject.FindObjectOfType<GlassShatter>();
 		Until(() => shatter.MovieStarted);
 		Do("look Back");
-		Until(() => Scene == "VRMainMenu");
+		Reach("VRMainMenu");
 		Assert.False(shatter.MovieEnded);
 	}
 }

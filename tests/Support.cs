@@ -65,6 +65,13 @@ public class GameTest : IDisposable
 		}
 	}
 
+	/// <summary>Waits for the scene, then for its fade-in: AutoFade ignores loads asked for while it fades.</summary>
+	protected static void Reach(string scene)
+	{
+		Until(() => Scene == scene);
+		Host.Wait(1);
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();
@@ -138,6 +145,6 @@ public class GameTest : IDisposable
 		Catalog(Movie("alpha", "download", "https://youtube.example/alpha"), Movie("beta", "download"), Movie("gamma", "coming-soon"));
 		Engine.LoadScene("MainMenu");
 		Do("tap Continue");
-		Until(() => Scene == "MainMovieMenuScreen");
+		Reach("MainMovieMenuScreen");
 	}
 }

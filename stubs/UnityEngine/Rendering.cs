@@ -251,6 +251,8 @@ namespace UnityEngine
 		internal override bool Hit(Ray ray, out float distance)
 		{
 			distance = 0;
+			Vector3 s = transform.lossyScale;
+			if (s.x == 0 || s.y == 0 || s.z == 0) return false;
 			Vector3 o = transform.InverseTransformPoint(ray.origin);
 			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
 			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
