@@ -161,37 +161,45 @@ public static class Host
 		head.transform.forward = target.transform.position - head.transform.position;
 	}
 
-	/// <summary>Prints the scene's name and what is on screen: panels, texts, labels, images and buttons.</summary>
+	/// <summary>Prints the scene's name and what is on screen (not scaled away): panels, buttons, texts, labels and images.</summary>
 	public static void Show()
 	{
 		Console.WriteLine("scene " + Application.loadedLevelName);
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 		{
+			Vector3 scale = t.lossyScale;
+			Transform parent = t.parent;
+			if (scale.x == 0 || scale.y == 0 || parent != null && (parent.GetComponent<Button>() != null || parent.GetComponent<Gazeable>() != null))
+			{
+				continue;
+			}
 			GameObject go = t.gameObject;
 			Button button = go.GetComponent<Button>();
-			if (button != null)
-			{
-				Console.WriteLine("  button " + go.name + (button.enabled && button.interactable ? "" : " (disabled)"));
-			}
-			else if (go.GetComponent<Text>() != null && !string.IsNullOrEmpty(go.GetComponent<Text>().text))
-			{
-				Console.WriteLine("  text " + go.name + ": " + go.GetComponent<Text>().text);
-			}
-			if (go.GetComponent<UILabel>() != null)
-			{
-				Console.WriteLine("  label " + go.name + ": " + go.GetComponent<UILabel>().text);
-			}
-			if (go.GetComponent<Image>() != null && go.GetComponent<Image>().sprite != null)
-			{
-				Console.WriteLine("  image " + go.name + ": " + go.GetComponent<Image>().sprite.name);
-			}
-			if (go.GetComponent<Gazeable>() != null)
-			{
-				Console.WriteLine("  gaze button " + go.name);
-			}
+			Text text = go.GetComponent<Text>();
+			UILabel label = go.GetComponent<UILabel>();
 			if (go.name.EndsWith("Panel"))
 			{
 				Console.WriteLine("  panel " + go.name);
+			}
+			if (button != null)
+			{
+				Console.WriteLine("  button " + go.name + ": " + Label(button) + (button.enabled && button.interactable ? "" : " (disabled)"));
+			}
+			else if (go.GetComponent<Gazeable>() != null)
+			{
+				Console.WriteLine("  gaze button " + go.name);
+			}
+			else if (text != null && !string.IsNullOrEmpty(text.text))
+			{
+				Console.WriteLine("  text " + go.name + ": " + text.text);
+			}
+			else if (label != null)
+			{
+				Console.WriteLine("  label " + go.name + ": " + label.text);
+			}
+			if (Picture(go.transform) != null)
+			{
+				Console.WriteLine("  image " + go.name + ": " + Picture(go.transform));
 			}
 		}
 	}

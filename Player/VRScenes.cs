@@ -144,8 +144,8 @@ public static partial class Scenes
 		support.dataContainer = Build.Add<UIWidget>("DataContainer", support.gameObject);
 		support.dataContainer.transform.localScale = new Vector3(1, 0, 1);
 		support.titleLbl = VRLabel("Title", support.dataContainer.gameObject, "Switch to @1", 0.65f);
-		VRBtn("Restart", support.gameObject, 0, 0.3f, support.OnRestartBtn);
-		VRBtn("Support Back", support.gameObject, 0, -0.3f, support.OnBackBtn);
+		VRBtn("Restart", support.dataContainer.gameObject, 0, 0.3f, support.OnRestartBtn);
+		VRBtn("Support Back", support.dataContainer.gameObject, 0, -0.3f, support.OnBackBtn);
 
 		CreditsPanel credits = menu.creditsPanel = VRPanel<CreditsPanel>("CreditsPanel", ui, 1.05f);
 		credits.dataContainer = Build.Add<UIWidget>("DataContainer", credits.gameObject);
@@ -158,7 +158,7 @@ public static partial class Scenes
 			return title.gameObject;
 		});
 		credits.creditLblPrefab = Engine.Prefab(() => Build.Add<UILabel>("Credit").gameObject);
-		VRBtn("Credits Back", credits.gameObject, 0, -0.3f, credits.OnBackBtn);
+		VRBtn("Credits Back", credits.dataContainer.gameObject, 0, -0.3f, credits.OnBackBtn);
 	}
 
 	// VRRemoveCardboard: asks to take the phone out of the viewer; a trigger opens the portrait CallToActionScreen.

@@ -312,7 +312,12 @@ public class JobTests : GameTest
 	public void TheTheaterPlaysShattersAndReturnsToTheMenu()
 	{
 		File.WriteAllBytes(Path.Combine(dir, "theater.mp4"), Mp4(3));
-		Engine.LoadScene("Trailer");
+		Engine.LoadScene("VRMainMenu");
+		Host.Wait(1.5f);
+		Do("look Menu");
+		Host.Wait(4);
+		Do("look Trailer");
+		Until(() => Scene == "Trailer");
 		GlassShatter shatter = GameObject.FindObjectOfType<GlassShatter>();
 		Until(() => shatter.MovieStarted);
 		Assert.Contains("playing " + Path.Combine(dir, "theater.mp4"), Log);

@@ -16,17 +16,10 @@ public class OVRCameraController : MonoBehaviour
 
 public static class OVRTouchpad
 {
+	/// <summary>Raised by a tap on the headset's touchpad, which this host does not have.</summary>
 	public static event EventHandler TouchHandler;
-	static bool tapped;
 
-	/// <summary>A tap on the headset's touchpad, handed on at the next Update.</summary>
-	public static void Tap() { tapped = true; }
-
-	public static void Update()
-	{
-		if (tapped && TouchHandler != null) TouchHandler(null, EventArgs.Empty);
-		tapped = false;
-	}
+	public static void Update() { }
 }
 
 public static class OVRPluginEvent

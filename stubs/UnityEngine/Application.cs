@@ -10,7 +10,7 @@ namespace UnityEngine
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum ThreadPriority { Low, BelowNormal, Normal, High }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public sealed class SleepTimeout
 	{
@@ -52,7 +52,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return time; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
@@ -83,7 +82,6 @@ namespace UnityEngine
 		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
 		public static int touchCount { get { return frameTouches.Length; } }
 		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
-		public static Touch GetTouch(int index) { return frameTouches[index]; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName); }
 

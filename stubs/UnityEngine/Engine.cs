@@ -233,7 +233,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			go.layer = src.layer;
-			go.tag = src.tag;
 			go.activeSelfFlag = src.activeSelfFlag;
 			map[src] = go;
 			map[src.transform] = go.transform;

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public Vector3 ViewportToWorldPoint(Vector3 position)
@@ -39,7 +38,6 @@ namespace UnityEngine
 		public Texture mainTexture { get { return texture; } set { texture = value; } }
 		public Color color { get { return tint; } set { tint = value; } }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0; }
 	}
 
 	public class Renderer : Component
@@ -193,14 +191,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+			return new Sprite { name = texture.name };
 		}
 	}
 
