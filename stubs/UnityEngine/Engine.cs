@@ -42,16 +42,17 @@ namespace UnityEngine
 		/// <summary>Builds a template that Resources.Load hands out; it never runs and survives scene loads.</summary>
 		public static void RegisterResource(string name, Func<GameObject> build)
 		{
-			resources[name] = Prefab(build);
+			GameObject go = Prefab(build);
+			go.keepOnLoad = true;
+			resources[name] = go;
 		}
 
-		/// <summary>Builds a prefab: a template that never runs and is only cloned by Instantiate.</summary>
+		/// <summary>Builds a prefab: a template that never runs, is only cloned by Instantiate and goes with its scene.</summary>
 		public static GameObject Prefab(Func<GameObject> build)
 		{
 			batches.Push(new List<MonoBehaviour>());
 			GameObject go = build();
 			go.isPrefab = true;
-			go.keepOnLoad = true;
 			batches.Pop();
 			return go;
 		}
