@@ -336,4 +336,24 @@ public class JobTests : GameTest
 		Reach("VRMainMenu");
 		Assert.False(shatter.MovieEnded);
 	}
+
+	[Fact]
+	public void TheCrosshairFollowsTheGazeInItsThreeModes()
+	{
+		File.WriteAllBytes(Path.Combine(dir, "theater.mp4"), Mp4(60));
+		Engine.LoadScene("Trailer");
+		Host.Wait(0.5f);
+		Crosshair3D crosshair = GameObject.FindObjectOfType<Crosshair3D>();
+		Vector3 eye = crosshair.cameraController.transform.position;
+		Do("look Back");
+		Assert.True((crosshair.transform.position - GameObject.Find("Back").transform.position).magnitude < 0.2f);
+		Input.PressButton("Right Shoulder");
+		Host.Frame();
+		Assert.Equal(Crosshair3D.CrosshairMode.DynamicObjects, crosshair.mode);
+		Assert.True(crosshair.renderer.enabled);
+		Input.PressButton("Right Shoulder");
+		Host.Frame();
+		Assert.Equal(Color.blue, crosshair.renderer.material.color);
+		Assert.Equal(3f, (crosshair.transform.position - eye).magnitude, 3);
+	}
 }
