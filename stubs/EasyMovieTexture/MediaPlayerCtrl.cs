@@ -7,7 +7,6 @@ using UnityEngine;
 public class MediaPlayerCtrl : MonoBehaviour
 {
 	public string m_strFileName;
-	public bool m_bAutoPlay = true;
 
 	float length;
 	float position;
@@ -16,7 +15,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
 	void Start()
 	{
-		if (m_bAutoPlay) Play();
+		Play();
 	}
 
 	void Update()
@@ -27,7 +26,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 	}
 
 	/// <summary>Relative names are read under StreamingAssets; a file without a length never plays.</summary>
-	public void Play()
+	void Play()
 	{
 		string path = m_strFileName;
 		if (!string.IsNullOrEmpty(path) && !Path.IsPathRooted(path)) path = Path.Combine(Application.streamingAssetsPath, path);

@@ -7,8 +7,6 @@ public class UIRect : MonoBehaviour
 {
 	public class AnchorPoint
 	{
-		public Transform target;
-		public float relative;
 		public int absolute;
 	}
 
@@ -24,7 +22,6 @@ public class UIWidget : UIRect
 {
 	[SerializeField] Color tint = Color.white;
 	public int width = 100;
-	public int height = 100;
 
 	public Color color { get { return tint; } set { tint = value; } }
 	public override float alpha { get { return tint.a; } set { tint.a = value; } }
@@ -58,7 +55,6 @@ public class UIRoot : MonoBehaviour
 
 public static class RealTime
 {
-	public static float time { get { return Time.time; } }
 	public static float deltaTime { get { return Time.deltaTime; } }
 }
 

@@ -134,7 +134,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
 	}
 
 	/// <summary>Immediate-mode GUI: the calls draw nothing and hand back what they were given.</summary>

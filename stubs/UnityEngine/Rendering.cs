@@ -61,7 +61,6 @@ namespace UnityEngine
 				}
 				return instance;
 			}
-			set { shared = instance = value; }
 		}
 	}
 
@@ -69,15 +68,12 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		Vector3[] verts = new Vector3[0];
 		Vector3[] norms = new Vector3[0];
 		Vector2[] uvs = new Vector2[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
-		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
 		public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
-		public int[] triangles { get { return GetTriangles(0); } set { SetTriangles(value, 0); } }
 		public int subMeshCount { get { return subMeshes.Count; } }
 		public int[] GetTriangles(int submesh) { return (int[])subMeshes[submesh].Clone(); }
 		public void SetTriangles(int[] tris, int submesh) { subMeshes[submesh] = (int[])tris.Clone(); }
@@ -93,7 +89,6 @@ namespace UnityEngine
 		internal static Mesh Quad()
 		{
 			Mesh m = new Mesh { name = "Quad" };
-			m.verts = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0) };
 			m.norms = Enumerable.Repeat(Vector3.back, 4).ToArray();
 			m.uvs = new[] { new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1) };
 			m.subMeshes[0] = new[] { 0, 1, 2, 1, 0, 3 };
@@ -122,7 +117,6 @@ namespace UnityEngine
 				}
 			}
 			Mesh m = new Mesh { name = "Sphere" };
-			m.verts = v.ToArray();
 			m.norms = v.Select(p => p.normalized).ToArray();
 			m.uvs = t.ToArray();
 			m.subMeshes[0] = tris.ToArray();
@@ -148,7 +142,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set { shared = value; owned = true; }
 		}
 	}
 
@@ -219,14 +212,11 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		[SerializeField] bool on = true;
-		public bool enabled { get { return on; } set { on = value; } }
-
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
 			float t;
-			if (!on || !gameObject.activeInHierarchy || !Hit(ray, out t)) return false;
+			if (!gameObject.activeInHierarchy || !Hit(ray, out t)) return false;
 			Vector3 point = ray.origin + ray.direction * t;
 			if (t > maxDistance) return false;
 			hitInfo = new RaycastHit { point = point, distance = t, collider = this };

@@ -53,7 +53,6 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		[SerializeField] string content = "";
-		public int fontSize = 14;
 		public string text { get { return content; } set { content = value; } }
 	}
 
