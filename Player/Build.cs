@@ -107,10 +107,9 @@ public static class Build
 		return mgr;
 	}
 
-	/// <summary>A world-space quad with its own material (a card, a screen, a fade cover).</summary>
-	public static GameObject Quad(string name, GameObject parent)
+	static GameObject Primitive(PrimitiveType type, string name, GameObject parent)
 	{
-		GameObject go = GameObject.CreatePrimitive(PrimitiveType.Quad);
+		GameObject go = GameObject.CreatePrimitive(type);
 		go.name = name;
 		if (parent != null)
 		{
@@ -119,24 +118,35 @@ public static class Build
 		return go;
 	}
 
+	/// <summary>A world-space quad with its own material (a card, a screen, a fade cover).</summary>
+	public static GameObject Quad(string name, GameObject parent)
+	{
+		return Primitive(PrimitiveType.Quad, name, parent);
+	}
+
 	/// <summary>A 360 movie screen: a sphere turned inside out and mirrored.</summary>
 	public static GameObject Screen360(string name, GameObject parent)
 	{
-		GameObject go = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-		go.name = name;
-		go.transform.SetParent(parent.transform, false);
+		GameObject go = Primitive(PrimitiveType.Sphere, name, parent);
 		go.transform.localScale = new Vector3(20, 20, 20);
 		go.AddComponent<ReverseNormals>();
 		go.AddComponent<SphereMirror>();
 		return go;
 	}
 
-	/// <summary>A gaze button: a collider to look at, a title, a fill indicator and a background.</summary>
-	public static GazeButton GazeBtn(string name, GameObject parent, Vector3 localPosition, EventDelegate.Callback onClick)
+	/// <summary>Where a gaze button sits: an object with the collider the gaze ray is tested against.</summary>
+	static GameObject GazeTarget(string name, GameObject parent, Vector3 localPosition)
 	{
 		GameObject go = Obj(name, parent);
 		go.transform.localPosition = localPosition;
 		go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.2f, 0.05f);
+		return go;
+	}
+
+	/// <summary>A gaze button: a collider to look at, a title, a fill indicator and a background.</summary>
+	public static GazeButton GazeBtn(string name, GameObject parent, Vector3 localPosition, EventDelegate.Callback onClick)
+	{
+		GameObject go = GazeTarget(name, parent, localPosition);
 		GazeButton button = go.AddComponent<GazeButton>();
 		button.titleLbl = Add<UILabel>("Title", go);
 		button.titleLbl.text = name;
@@ -150,9 +160,7 @@ public static class Build
 	/// <summary>An animated gaze button: a sprite animation and the four sliding indicators.</summary>
 	public static GazeAnimButton GazeAnimBtn(string name, GameObject parent, Vector3 localPosition, EventDelegate.Callback onClick)
 	{
-		GameObject go = Obj(name, parent);
-		go.transform.localPosition = localPosition;
-		go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.2f, 0.05f);
+		GameObject go = GazeTarget(name, parent, localPosition);
 		GazeAnimButton button = go.AddComponent<GazeAnimButton>();
 		UISpriteAnimationPlus anim = go.GetComponent<UISpriteAnimationPlus>();
 		anim.prefix = name.Replace(" ", "") + "_";
