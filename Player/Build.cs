@@ -86,7 +86,7 @@ public static class Build
 
 	/// <summary>
 	/// VRCamMgr with its Cardboard rig prefab: CardboardMain (Cardboard) > Head (CardboardHead) >
-	/// Main Camera (Camera, VRScreenFade) > Main Camera Right (the attach point).
+	/// Main Camera (Camera, VRScreenFade) > Main Camera Right (the attach point); a blank quad for the corner markers.
 	/// </summary>
 	public static VRCamMgr VRRig()
 	{
@@ -104,6 +104,7 @@ public static class Build
 		});
 		VRCamMgr mgr = Add<VRCamMgr>("VRCamMgr");
 		mgr.cardboardVRController = rig;
+		mgr.edgeObject = Engine.Prefab(() => Quad("EdgeObject", null));
 		return mgr;
 	}
 

@@ -130,6 +130,15 @@ public class VRCamMgr : MonoBehaviour
 
 	public void RemoveEdgeObjects()
 	{
+		if (edgeObjs != null)
+		{
+			foreach (GameObject edgeObj in edgeObjs)
+			{
+				Destroy(edgeObj);
+			}
+
+			edgeObjs.Clear();
+		}
 	}
 
 	public void SetLoading()

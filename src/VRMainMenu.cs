@@ -169,6 +169,9 @@ public class VRMainMenu : MonoBehaviour
 
 	public void OnRestart()
 	{
+		// Replays the current movie in the mode the Support title offers.
+		VRCamMgr.VRModeEnabled = !VRCamMgr.VRModeEnabled;
+		Load("VRMoviePlayScreen", ScreenOrientation.LandscapeLeft);
 	}
 
 	public void CtaFadeComplete()

@@ -263,8 +263,11 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void TheMenuOpensSupportAndCreditsAndALongBackOpensThePlatformMenu()
+	public void TheMenuOpensSupportAndCreditsRestartsInTheOtherModeAndALongBackOpensThePlatformMenu()
 	{
+		string path = Downloaded("alpha", 60);
+		OpenCatalog();
+		Select("alpha");
 		Engine.LoadScene("VRMainMenu");
 		VRMainMenu menu = GameObject.FindObjectOfType<VRMainMenu>();
 		Host.Wait(1.5f);
@@ -283,6 +286,23 @@ public class JobTests : GameTest
 		Assert.Equal(Vector3.one, menu.creditsPanel.dataContainer.transform.localScale);
 		Do("back 1");
 		Assert.Contains("OVRPluginEvent PlatformUI", Log);
+
+		// Restart replays the movie in the mode the Support title offers; the corner markers go before the load.
+		Engine.LoadScene("VRMainMenu");
+		menu = GameObject.FindObjectOfType<VRMainMenu>();
+		Host.Wait(1.5f);
+		Do("look Menu");
+		Host.Wait(4);
+		Do("look Support");
+		Host.Wait(4);
+		Assert.Equal("Switch to Google Cardboard", menu.supportPanel.titleLbl.text);
+		Assert.NotNull(GameObject.Find("EdgeObject(Clone)"));
+		Do("look Restart");
+		Until(() => menu.waitCursor.activeSelf);
+		Assert.Null(GameObject.Find("EdgeObject(Clone)"));
+		Reach("VRMoviePlayScreen");
+		Assert.True(VRCamMgr.VRModeEnabled && Cardboard.SDK.VRModeEnabled);
+		Assert.Contains("MediaPlayerCtrl: playing " + path, Log);
 	}
 
 	[Fact]
