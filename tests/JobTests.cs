@@ -20,6 +20,17 @@ public class JobTests : GameTest
 		return Path.GetFileName(MovieManager.MovieAtIndex(index).menuCardPath);
 	}
 
+	/// <summary>Loads the VR menu, waits out its initial UI lock and gazes at Menu until the main panel shows.</summary>
+	static VRMainMenu OpenMainPanel()
+	{
+		Engine.LoadScene("VRMainMenu");
+		VRMainMenu menu = GameObject.FindObjectOfType<VRMainMenu>();
+		Host.Wait(1.5f);
+		Do("look Menu");
+		Host.Wait(4);
+		return menu;
+	}
+
 	string Downloaded(string name, int seconds)
 	{
 		string path = ContentManager.GetFullAssetPath("/movies/" + name + "-ios.mp4");
@@ -268,11 +279,7 @@ public class JobTests : GameTest
 		string path = Downloaded("alpha", 60);
 		OpenCatalog();
 		Select("alpha");
-		Engine.LoadScene("VRMainMenu");
-		VRMainMenu menu = GameObject.FindObjectOfType<VRMainMenu>();
-		Host.Wait(1.5f);
-		Do("look Menu");
-		Host.Wait(4);
+		VRMainMenu menu = OpenMainPanel();
 		Assert.NotNull(GameObject.Find("MainPanel"));
 		Assert.Null(GameObject.Find("CTAPanel"));
 		Do("look Support");
@@ -288,11 +295,7 @@ public class JobTests : GameTest
 		Assert.Contains("OVRPluginEvent PlatformUI", Log);
 
 		// Restart replays the movie in the mode the Support title offers; the corner markers go before the load.
-		Engine.LoadScene("VRMainMenu");
-		menu = GameObject.FindObjectOfType<VRMainMenu>();
-		Host.Wait(1.5f);
-		Do("look Menu");
-		Host.Wait(4);
+		menu = OpenMainPanel();
 		Do("look Support");
 		Host.Wait(4);
 		Assert.Equal("Switch to Google Cardboard", menu.supportPanel.titleLbl.text);
@@ -332,10 +335,7 @@ public class JobTests : GameTest
 	public void TheTheaterPlaysShattersAndReturnsToTheMenu()
 	{
 		File.WriteAllBytes(Path.Combine(dir, "theater.mp4"), Mp4(3));
-		Engine.LoadScene("VRMainMenu");
-		Host.Wait(1.5f);
-		Do("look Menu");
-		Host.Wait(4);
+		OpenMainPanel();
 		Do("look Trailer");
 		Until(() => Scene == "Trailer");
 		GlassShatter shatter = GameObject.FindObjectOfType<GlassShatter>();
