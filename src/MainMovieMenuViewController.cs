@@ -109,12 +109,13 @@ public class MainMovieMenuViewController : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Ignored while a spin is running. The spin starts only after the new card image has loaded,
-    /// so a movie with a null menuCardPath never spins in.
+    /// Ignored while a spin is running or its card image is still loading. The spin starts only
+    /// after the new card image has loaded; a movie with a null menuCardPath spins in blank.
     /// </summary>
     void StartCarousel(int direction){
 
-        if (carouselSpin == 0) {
+        if (carouselSpin == 0 && !processingClick) {
+            processingClick = true;
             int spin = (int)Mathf.Sign(direction);
             if(spin == 1){
                 // A forward spin loads the next movie into card 3, which slides into card 1's
@@ -122,12 +123,14 @@ public class MainMovieMenuViewController : MonoBehaviour {
                 MovieInfo movie = MovieManager.NextMovie();                
                 UpdateMenuCardImage(currentMovieCard3, movie, () => { 
                     Debug.Log("MOVIE_INDEX = " + movie.movieIndex);
+                    processingClick = false;
                     carouselSpin = spin;
                     carouselStartTime = Time.time;
                 });
             }else{
                 MovieInfo movie = MovieManager.PrevMovie();
                 UpdateMenuCardImage(currentMovieCard2, movie, () => { 
+                    processingClick = false;
                     carouselSpin = spin;                    
                     carouselStartTime = Time.time;
                 });
@@ -148,7 +151,8 @@ public class MainMovieMenuViewController : MonoBehaviour {
     }
 
 	/// <summary>
-	/// completion runs only after the sprite is set. When menuCardPath is null, neither happens.
+	/// completion runs only after the sprite is set. When menuCardPath is null, a card with a
+	/// completion is left blank and completion runs; one without is left as it is.
 	/// </summary>
 	void UpdateMenuCardImage(GameObject menuCard, MovieInfo movie, Action completion){
 
@@ -165,6 +169,10 @@ public class MainMovieMenuViewController : MonoBehaviour {
             });
         }else{
             Debug.Log("MOVIE CARD PATH NULL");
+            if(completion != null){
+                menuCard.GetComponent<Image>().sprite = null;
+                completion();
+            }
         }
     }
 

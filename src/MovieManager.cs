@@ -29,20 +29,19 @@ public class MovieManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Never returns null: an out-of-range index yields movie 0 and no list yields a new empty
-    /// MovieInfo.
+    /// Never returns null: an out-of-range index yields movie 0 and no list or an empty one yields
+    /// a new empty MovieInfo.
     /// </summary>
     public static MovieInfo CurrentMovie()
     {
-        if (movies != null)
+        if (movies != null && movies.Length > 0)
         {
-			if(currentMovieIndex < movies.Length)
+			if(currentMovieIndex >= 0 && currentMovieIndex < movies.Length)
 			{
 	           return movies[currentMovieIndex];
 			}
 			else
 			{
-		      	// Throws if movies is an empty array, since index 0 does not exist.
 		      	return movies[0];
 			}
         }

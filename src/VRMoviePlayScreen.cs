@@ -33,8 +33,11 @@ public class VRMoviePlayScreen : MonoBehaviour
 	void OnApplicationPause(bool wasPaused)
 	{
 		Debug.Log("OnApplicationPause");
-		// Any pause exits the movie rather than resuming mid-playback.
-		player.ExitRequested = true;
+		// Any pause exits the movie rather than resuming mid-playback; a resume does not.
+		if (wasPaused)
+		{
+			player.ExitRequested = true;
+		}
 	}
 	
 	// Update is called once per frame

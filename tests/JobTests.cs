@@ -57,6 +57,21 @@ public class JobTests : GameTest
 		MovieInfo first = MovieManager.MovieAtIndex(0);
 		Assert.True(File.Exists(first.menuCardPath) && File.Exists(first.heroCardPath));
 		Assert.Equal(Card(0), Find<Image>("MovieCard1").sprite.name);
+
+		// An empty catalog opens an empty carousel; once the server has movies, a resume and a tap open the first.
+		Catalog();
+		Engine.LoadScene("MainMenu");
+		Do("tap Continue");
+		Reach("MainMovieMenuScreen");
+		Do("swipe right");
+		Host.Wait(0.5f);
+		Catalog(Movie("alpha", "download"));
+		Do("pause", "resume");
+		Until(() => MovieManager.MovieCount() == 1);
+		Do("tap MovieCard1");
+		Reach("MovieDownloadScreen");
+		Assert.Equal("alpha tagline", Text("Tagline"));
+		Assert.DoesNotContain("Exception:", Log);
 	}
 
 	[Fact]
@@ -235,7 +250,9 @@ public class JobTests : GameTest
 		OpenCatalog();
 		Select("alpha");
 		Engine.LoadScene("VRMoviePlayScreen");
-		Host.Wait(2);
+		Host.Wait(1);
+		Do("resume");
+		Host.Wait(1);
 		Assert.Contains("MediaPlayerCtrl: playing " + path, Log);
 		Assert.Equal("VRMoviePlayScreen", Scene);
 		Host.Wait(2);
@@ -316,6 +333,18 @@ public class JobTests : GameTest
 		Do("pause", "resume");
 		Until(() => MovieManager.MovieCount() == 1);
 		Assert.Contains("Updated asset operation completed", Log);
+
+		// A new movie whose card does not load spins in blank, and the carousel still turns.
+		Catalog(Movie("alpha", "download"), new { title = "delta", tagline = "delta tagline", availability = "download", movieCardPath = "/cards/delta-missing.png", movieHeroCardPath = "/cards/delta-missing.png" });
+		Do("pause", "resume");
+		Until(() => Log.Contains("ERROR! for: [/cards/delta-missing.png]"));
+		Do("swipe right");
+		Host.Wait(0.5f);
+		Assert.Equal("delta", MovieManager.CurrentMovie().title);
+		Assert.Null(Find<Image>("MovieCard1").sprite);
+		Do("swipe left");
+		Host.Wait(0.5f);
+		Assert.Equal(Card(0), Find<Image>("MovieCard1").sprite.name);
 	}
 
 	[Fact]
