@@ -32,7 +32,7 @@ public class ContentManager : MonoBehaviour {
     public static ContentManager SharedInstance {
         get {
             if (instance == null) {
-                instance = new ContentManager();
+                instance = new GameObject("ContentManager").AddComponent<ContentManager>();
             }
                 
             return instance;
@@ -311,7 +311,8 @@ public class ContentManager : MonoBehaviour {
                 Debug.Log ("Download completed");
                 
                 if (e1.Error == null) {
-                    // we're fine!
+                    // we're fine! The last progress event may arrive after this one.
+                    progressLevel = 1;
                     downloadCompleted = 1;
                     Debug.Log ("<**> (success) Download completed");
                 }
@@ -338,8 +339,8 @@ public class ContentManager : MonoBehaviour {
                 yield return null;
             }
                 
-            // ProgressPercentage is a whole number, so this accepts only 99 or 100 percent
-            // reported, on top of a completion without error.
+            // A completion without error also sets progressLevel to 1, so this needs no 99 or 100
+            // percent progress event to have been seen first.
             if (downloadCompleted == 1 && progressLevel > 0.98) {
                 Debug.Log ("<**> DL complete, should be there!");
                 

@@ -27,15 +27,15 @@ public class EVROVIOUtils {
     public static void PositionInFrontOfOVR(Transform trans, float distance) {
         Camera ovrCamera = VRCamMgr.Instance.GetOVRCamera();
         
-        Debug.Log ("CURRENT_CAMERA.position = " + ovrCamera.transform.position);
-        Debug.Log ("CURRENT_CAMERA.rotation = " + ovrCamera.transform.eulerAngles);
-        Debug.Log ("CURRENT_CAMERA.scale = " + ovrCamera.transform.localScale);
-        Debug.Log ("CURRENT_CAMERA.forward = " + ovrCamera.transform.forward);
         Debug.Log ("CURRENT_XFORM.position = " + trans.position);
         Debug.Log ("CURRENT_XFORM.rotation = " + trans.eulerAngles);
         Debug.Log ("CURRENT_XFORM.scale = " + trans.localScale);
 
         if (ovrCamera != null) {
+            Debug.Log ("CURRENT_CAMERA.position = " + ovrCamera.transform.position);
+            Debug.Log ("CURRENT_CAMERA.rotation = " + ovrCamera.transform.eulerAngles);
+            Debug.Log ("CURRENT_CAMERA.scale = " + ovrCamera.transform.localScale);
+            Debug.Log ("CURRENT_CAMERA.forward = " + ovrCamera.transform.forward);
         
             // start with position directly in front of camera facing camera.
             Vector3 pos = ovrCamera.transform.forward * distance;

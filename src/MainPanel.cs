@@ -56,16 +56,15 @@ public class MainPanel : MonoBehaviour {
 			foreach(UIWidget widget in zoomItemsToFade)
 			{
 				float curr = Mathf.Lerp(start, end, timer / FADE_DURATION);
-				timer += Time.deltaTime;
 
 				Color col = widget.color;
 				// Both widget alpha and light intensity are capped at 1.0.
 				col.a = Mathf.Min(curr, 1.0f);
 				widget.color = col;
-
-				curr = Mathf.Lerp(lightStart, lightEnd, timer / FADE_DURATION);
-				bkgndLight.intensity = Mathf.Min(curr, 1.0f);
 			}
+			timer += Time.deltaTime;
+
+			bkgndLight.intensity = Mathf.Min(Mathf.Lerp(lightStart, lightEnd, timer / FADE_DURATION), 1.0f);
 			
 			if(timer < FADE_DURATION) yield return null;
 		}
