@@ -16,6 +16,9 @@ if [ -z "$(pg_lsclusters -h | awk -v v="$PGVER" '$1 == v && $2 == "main"')" ]; t
 fi
 PGPORT=$(pg_lsclusters -h | awk -v v="$PGVER" '$1 == v && $2 == "main" { print $3 }')
 if ! pg_isready -q -h 127.0.0.1 -p "$PGPORT"; then
+	# A socket lock left by a postmaster that is gone (a machine restored from a snapshot) stops the start once its PID is reused.
+	lock=/var/run/postgresql/.s.PGSQL.$PGPORT.lock
+	[ ! -f "$lock" ] || [ "$(ps -o comm= -p "$(head -1 "$lock")")" = postgres ] || rm -f "$lock"
 	pg_ctlcluster "$PGVER" main start
 fi
 for i in $(seq 30); do pg_isready -q -h 127.0.0.1 -p "$PGPORT" && break; sleep 1; done
