@@ -13,7 +13,7 @@ public class CallToActionScreenController : MonoBehaviour
     void Start()
     {
         // Keeps the display on while this screen is open.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         
     }
 

@@ -206,10 +206,9 @@ public class ContentManager : MonoBehaviour {
                 progress(1);
             }
             
-            Texture2D texture = (Texture2D)www.texture;
+            Texture2D texture = www.texture;
             if (texture != null) {
-                Sprite sprite = new Sprite();
-                sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f), 100);
+                Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f), 100);
 
                 if (image != null) {
                     image(sprite);
@@ -249,7 +248,7 @@ public class ContentManager : MonoBehaviour {
             }
             
             if (texture != null) {
-                texture((Texture2D)www.texture);
+                texture(www.texture);
             }
         }
     }
@@ -269,8 +268,7 @@ public class ContentManager : MonoBehaviour {
     HttpWebResponse GetServerResponse(string uri) {
         try {
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(uri);
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            return response;
+            return (HttpWebResponse)request.GetResponse();
         } catch (Exception) {
         }
         return null;
@@ -304,8 +302,7 @@ public class ContentManager : MonoBehaviour {
             // WebClient events may arrive off the main thread, so this only stores a value. The
             // coroutine forwards it to the progress callback.
             downloadClient.DownloadProgressChanged += (sender1, e1) => {
-                float p = e1.ProgressPercentage;
-                progressLevel = (p / 100f);
+                progressLevel = e1.ProgressPercentage / 100f;
             };
             downloadClient.DownloadFileCompleted += (sender1, e1) => {
                 Debug.Log ("Download completed");

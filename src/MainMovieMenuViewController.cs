@@ -71,7 +71,7 @@ public class MainMovieMenuViewController : MonoBehaviour {
         // The panel is tall enough for every row. For example, 100-unit buttons with 45 spacing
         // and 4 movies give 580.
         shelfRect.sizeDelta = new Vector2(shelfRect.rect.width, itemHeight * numItems);
-        float dy = scrollRect.rect.height * 1.0f * canvas.scaleFactor;
+        float dy = scrollRect.rect.height * canvas.scaleFactor;
 
         for (int i = 0; i < numItems; i++) {
             GameObject button = Instantiate(shelfButtonPrefab) as GameObject;

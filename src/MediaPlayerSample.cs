@@ -4,7 +4,7 @@ public class MediaPlayerSample : MonoBehaviour {
 
 	void Start () {
 		// Needs a MediaPlayerCtrl on this object; its video texture replaces the material's.
-		renderer.material.mainTexture = (Texture)GetComponent<MediaPlayerCtrl> ().GetVideoTexture ();
+		renderer.material.mainTexture = GetComponent<MediaPlayerCtrl> ().GetVideoTexture ();
 	
 	}
 	

@@ -153,11 +153,7 @@ public class MoviePlayer : MonoBehaviour
     
     public bool CheckRunning()
     {
-        bool running = false;
-		
-		running = movieCtrl.playing();
-		
-		return running;
+		return movieCtrl.playing();
     }
 
     public float PlayPercentage()

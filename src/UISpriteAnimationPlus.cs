@@ -80,7 +80,7 @@ public class UISpriteAnimationPlus : MonoBehaviour
     {
         // With 50 frames, index 25 gives 0.5; in reverse the same index reports 0.5 as the
         // remaining share.
-        float forwardPerc = ((float)mIndex * 1.0f) / ((float)frames);
+        float forwardPerc = (float)mIndex / frames;
 
         return (mForward) ? forwardPerc : 1.0f - forwardPerc;
     }
