@@ -208,7 +208,7 @@ public class ContentManager : MonoBehaviour {
             
             Texture2D texture = www.texture;
             if (texture != null) {
-                Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f), 100);
+                Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero, 100);
 
                 if (image != null) {
                     image(sprite);

@@ -122,7 +122,7 @@ public class GlassShatter : MonoBehaviour
             yield return null;
         }
 
-        yield return new WaitForSeconds(3f);
+        yield return new WaitForSeconds(delay);
 
         float perc = 0;
         // The shatter triggers once playback passes 98% of the movie.

@@ -208,13 +208,12 @@ public class MainMovieMenuViewController : MonoBehaviour {
 
     void ResetCarousel(){
         //normalize scales and position
-        Vector3 oneVec = new Vector3(1, 1, 1);
         currentMovieCard1.transform.position = startPosition1;
         currentMovieCard2.transform.position = startPosition3;
         currentMovieCard3.transform.position = startPosition2;
-        currentMovieCard1.transform.localScale = oneVec;
-        currentMovieCard2.transform.localScale = oneVec;
-        currentMovieCard3.transform.localScale = oneVec;
+        currentMovieCard1.transform.localScale = Vector3.one;
+        currentMovieCard2.transform.localScale = Vector3.one;
+        currentMovieCard3.transform.localScale = Vector3.one;
     }
 
     // Update is called once per frame
@@ -231,13 +230,13 @@ public class MainMovieMenuViewController : MonoBehaviour {
             //spin animations
             float lerpSpeed = 10.0f;
             Vector3 currPos = Vector3.Lerp(startPosition1, endPosition1, elapsedTime * lerpSpeed);
-            Vector3 currScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(smallScale, smallScale, smallScale), elapsedTime * lerpSpeed);
+            Vector3 currScale = Vector3.Lerp(Vector3.one, new Vector3(smallScale, smallScale, smallScale), elapsedTime * lerpSpeed);
             currentMovieCard1.transform.position = currPos;
             currentMovieCard1.transform.localScale = currScale;
 
             elapsedTime = currTime - carouselStartTime;
             currPos = Vector3.Lerp(startPosition2, endPosition2, elapsedTime * 14f);
-            currScale = Vector3.Lerp(new Vector3(smallScale, smallScale, smallScale), new Vector3(1f, 1f, 1f), elapsedTime * 14f);
+            currScale = Vector3.Lerp(new Vector3(smallScale, smallScale, smallScale), Vector3.one, elapsedTime * 14f);
             currentMovieCard3.transform.position = currPos;
             currentMovieCard3.transform.localScale = currScale;
 
@@ -255,13 +254,13 @@ public class MainMovieMenuViewController : MonoBehaviour {
             //spin animations
             float lerpSpeed = 10.0f;
             Vector3 currPos = Vector3.Lerp(startPosition1, startPosition2, elapsedTime * lerpSpeed);
-            Vector3 currScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(smallScale, smallScale, smallScale), elapsedTime * lerpSpeed);
+            Vector3 currScale = Vector3.Lerp(Vector3.one, new Vector3(smallScale, smallScale, smallScale), elapsedTime * lerpSpeed);
             currentMovieCard1.transform.position = currPos;
             currentMovieCard1.transform.localScale = currScale;
 
             elapsedTime = currTime - carouselStartTime;
             currPos = Vector3.Lerp(startPosition3, startPosition1, elapsedTime * 14f);
-            currScale = Vector3.Lerp(new Vector3(smallScale, smallScale, smallScale), new Vector3(1f, 1f, 1f), elapsedTime * 14f);
+            currScale = Vector3.Lerp(new Vector3(smallScale, smallScale, smallScale), Vector3.one, elapsedTime * 14f);
             currentMovieCard2.transform.position = currPos;
             currentMovieCard2.transform.localScale = currScale;
 
