@@ -301,13 +301,13 @@ public class ContentManager : MonoBehaviour {
             WebClient downloadClient = new WebClient();
             // WebClient events may arrive off the main thread, so this only stores a value. The
             // coroutine forwards it to the progress callback.
-            downloadClient.DownloadProgressChanged += (sender1, e1) => {
-                progressLevel = e1.ProgressPercentage / 100f;
+            downloadClient.DownloadProgressChanged += (sender, e) => {
+                progressLevel = e.ProgressPercentage / 100f;
             };
-            downloadClient.DownloadFileCompleted += (sender1, e1) => {
+            downloadClient.DownloadFileCompleted += (sender, e) => {
                 Debug.Log ("Download completed");
                 
-                if (e1.Error == null) {
+                if (e.Error == null) {
                     // we're fine! The last progress event may arrive after this one.
                     progressLevel = 1;
                     downloadCompleted = 1;
@@ -315,7 +315,7 @@ public class ContentManager : MonoBehaviour {
                 }
                 else {
                     downloadCompleted = -1;
-                    Debug.Log ("<**> (FAIL) Download completed" + e1.Error.Message);
+                    Debug.Log ("<**> (FAIL) Download completed" + e.Error.Message);
                 }
             };
             

@@ -145,9 +145,9 @@ public class MovieManager : MonoBehaviour
 
     void End()
     {
-        foreach (MovieInfo move in movies)
+        foreach (MovieInfo movie in movies)
         {
-            Debug.Log("MOVIE PATH = " + move.menuCardPath);
+            Debug.Log("MOVIE PATH = " + movie.menuCardPath);
         }
     }
 	
@@ -192,7 +192,7 @@ public class MovieManager : MonoBehaviour
 	    {
 			IEnumerable<ParseObject> results = queryTask.Result;
 
-	        var assetBundles = new List<MovieInfo>();
+	        var movieList = new List<MovieInfo>();
 			
 			int movieIndex = 0;
 	        foreach (var item in results)
@@ -240,13 +240,13 @@ public class MovieManager : MonoBehaviour
 		                info.moviePath = localDownloadPath;
 					}
 					
-	                assetBundles.Add(info);
+	                movieList.Add(info);
 	            }
 	        }
 
 	        // Replaces the whole list; the current index is kept and may now point past the end,
 	        // which CurrentMovie handles.
-	        movies = assetBundles.ToArray();
+	        movies = movieList.ToArray();
 
 			if(success != null)
 			{
@@ -401,10 +401,10 @@ public class MovieManager : MonoBehaviour
 	/// </summary>
 	private string StringForKey(ParseObject item, string key)
 	{
-        string movieAsset;
-        if (item.TryGetValue(key, out movieAsset))
+        string value;
+        if (item.TryGetValue(key, out value))
         {
-			return movieAsset;
+			return value;
 		}
 		
 		return string.Empty;
