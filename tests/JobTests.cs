@@ -1,4 +1,4 @@
-// One short test a job (DESIGN.md's list), through Player's scenes and the game's own classes.
+// One short test for each thing the app does, through Player's scenes and the game's own classes.
 using System;
 using System.IO;
 using UnityEngine;
